@@ -1,0 +1,13 @@
+using Game.Systems.Values;
+using UnityEngine.SceneManagement;
+using Game.Session.Entities.Components;
+using System;
+
+namespace Game.Session.Entities.Config
+{
+    public class VendingConfig : BaseConfig
+    {
+        public GameStateModifierConfig maxdistance = new GameStateModifierConfig();
+        public override Type GetComponentType() => typeof(VendingComponent);
+    }
+}

@@ -1,0 +1,7 @@
+namespace Game.Session.Entities.Data
+{
+    public class CollectorData
+    {
+        public int stored;
+    }
+}

@@ -1,0 +1,9 @@
+using System.Diagnostics.CodeAnalysis;
+
+namespace Game.Session.Entities.Data
+{
+    public class FloorData
+    {
+        public string wallpaperid;
+    }
+}

@@ -1,0 +1,7 @@
+namespace Game.Session.Entities.Data
+{
+    public class MarqueeData
+    {
+        public string playermessage;
+    }
+}
