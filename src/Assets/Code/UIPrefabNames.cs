@@ -150,7 +150,7 @@ namespace Game.Util {
         };
 
         public static string Get(UIPrefab prefab) {
-            return Code.Utils.DictionaryUtil.FindOrWarn(names, prefab, "Missing prefab");
+            return DictionaryUtil.FindOrWarn(names, prefab, "Missing prefab");
         }
     }
 }

@@ -1,6 +1,5 @@
 using Assets.Code;
 using Assets.Code.Music;
-using Game.Simulation;
 using System;
 using System.Collections.Generic;
 using TMPro;
@@ -95,7 +94,7 @@ namespace Game.Util {
         private static EventTrigger.Entry GetEventTriggerEntry(GameObject go, EventTriggerType type) {
             EventTrigger trigger = go.GetComponent<EventTrigger>();
             if (trigger == null) {
-                Assets.Core.Logger.Error("Game object missing EventTrigger component: " + go);
+                Logger.Error("Game object missing EventTrigger component: " + go);
                 return null;
             }
 
@@ -132,7 +131,7 @@ namespace Game.Util {
 
             UnityEngine.Object prefab = Resources.Load(path);
             if (prefab == null) {
-                Assets.Core.Logger.Error("Can't find prefab named: " + path);
+                Logger.Error("Can't find prefab named: " + path);
                 return null;
             }
 

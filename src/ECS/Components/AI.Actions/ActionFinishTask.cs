@@ -1,7 +1,5 @@
 using MideTra.AI;
 using MideTra.Util;
-using Game.AI.Systems;
-using Game.Session.Core;
 
 namespace Game.AI.Actions
 {

@@ -1,4 +1,3 @@
-using MideTra.Import;
 using Game.Session.Entities;
 using Game.Session.Entities.Data;
 

@@ -1,4 +1,3 @@
-using MideTra.Import;
 using Game.Session.Entities;
 
 namespace Game.AI.Actions

@@ -1,4 +1,3 @@
-using MideTra.Import;
 using Game.Session.Entities.Data;
 
 namespace Game.AI.Actions

@@ -1,9 +1,7 @@
-using ECS.Helpers;
 using MideTra.AI;
 using MideTra.Math;
 using Game.AI.Actions.Behaviors;
 using Game.Session.Board;
-using Game.Session.Core;
 using Game.Session.Entities;
 using Game.Session.Entities.Config;
 using Game.Services;

@@ -4,7 +4,6 @@ using Game.Session.Entities.Components;
 using Game.Session.Entities.Config;
 using Game.Session.Sim;
 using Game.Services;
-using UnityEngine.SceneManagement;
 using System;
 using MideTra.Math;
 using Game.Systems.Values;

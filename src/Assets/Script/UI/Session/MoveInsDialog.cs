@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using Game.Services.Assets;
 using Game.Services.Settings;
 using Game.Session.Entities.Components;
 using Game.Session.Entities;
@@ -291,7 +290,7 @@ namespace Game.UI.Session.MoveIns
 		public MoveInTenantsDialog() : base(true, false) {}
 
 		protected override GameObject CreateGameObject() {
-			UIPrefab pre = (_instant) ? UIPrefab.MoveInsTenantInstantDialog : UIPrefab.MoveInsTenantDialog;
+			UIPrefab pre = (_instant) ? UIPrefab.MoveInsTenantsDialogResidential : UIPrefab.MoveInsTenantsDialog;
 			return UIUtil.MakeUIPrefab(pre, UIUtil.FindCanvas());
 		}
 
@@ -403,7 +402,7 @@ namespace Game.UI.Session.MoveIns
 		}
 
 		private GameObject MakeEntry(GameObject parent) {
-			UIPrefab pre = (_instant) ? UIPrefab.MoveInsTenantInstantEntry : UIPrefab.MoveInsTenantEntry;
+			UIPrefab pre = (_instant) ? UIPrefab.MoveInsTenantEntryResidential : UIPrefab.MoveInsTenantEntry;
 			var go = UIUtil.MakeUIPrefab(pre, parent);
 			var ctx = go.AddComponent<TenantEntryContext>();
 			go.GetComponent<Button>().onClick.SetListener(() => { OnExplainClick(ctx); });

@@ -84,3 +84,13 @@ namespace Game.Entities.Config
         public MaterialName FindAtlas(SpriteConfig config) => atlas != MaterialName.NONE ? atlas : config.atlas;
     }
 }
+
+namespace Game.Entities.Config
+{
+    // How an entity is drawn: its atlas and its animations, the first one playing by default
+    public class SpriteConfig
+    {
+        public MaterialName atlas = MaterialName.NONE;
+        public System.Collections.Generic.List<AnimationEntry> anims = new System.Collections.Generic.List<AnimationEntry>();
+    }
+}

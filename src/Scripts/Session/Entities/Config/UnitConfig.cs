@@ -1,9 +1,7 @@
 using System.Collections.Generic;
 using Game.Systems.Values;
-using UnityEngine.SceneManagement;
 using System;
 using MideTra.Math;
-using Game.Systems;
 using Game.Session.Entities.Components;
 using Game.Session.Sim;
 using Game.Systems.Requirements;

@@ -1,5 +1,4 @@
 using Game.Systems.Values;
-using UnityEngine.SceneManagement;
 using Game.Session.Entities.Components;
 using System;
 

@@ -1,0 +1,8 @@
+namespace Game.Services.Filesystem {
+
+// One saved game
+public class SaveFile {
+   public string id;
+}
+
+}

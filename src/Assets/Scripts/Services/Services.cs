@@ -1,0 +1,83 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using Game.Screens;
+using Game.Services.Filesystem;
+using Game.Session.Board;
+using Game.UI.Popups;
+using MideTra.Math;
+using UnityEngine;
+
+namespace Game.Services {
+
+public class TutorialService {
+   public bool IsAnyRunning => false;
+}
+
+// Runs actions on the next frame
+public class Sequencer {
+   private List<Action> _next = new List<Action>();
+
+   public void CallNextFrame(Action action) {
+      _next.Add(action);
+   }
+
+   public void Update() {
+      var run = _next;
+      _next = new List<Action>();
+      foreach (var action in run) {
+         action();
+      }
+   }
+}
+
+public class LocService {
+   public string GetPattern(string pattern, IRandom rng) => Loc.Get(pattern, rng);
+}
+
+// Downloadable content the player owns
+public interface IIapHandler {
+   bool IsOwned(Util.IAPType pack);
+}
+
+public class IapService {
+   public IIapHandler handler = new Store.StoreIapHandler();
+}
+
+public class CameraService {
+   public Camera main => Camera.main;
+
+   public void CenterOn(WorldPos pos) {
+      main.transform.localPosition = new Vector3(pos.x, pos.y, main.transform.localPosition.z);
+   }
+
+   public byte[] TakeScreenshotForSavefile(int width, int height) {
+      throw new NotImplementedException();
+   }
+}
+
+public class DialogService {
+   public MultiSprites multisprites = new MultiSprites();
+
+   public void AddPopup(BasePopup popup) { throw new NotImplementedException(); }
+   public void RemovePopup(BasePopup popup) { throw new NotImplementedException(); }
+   public void RemoveTopPopup() { throw new NotImplementedException(); }
+}
+
+public class MultiSprites {
+   public Sprite FindOrTryResourceLoad(string name) { throw new NotImplementedException(); }
+}
+
+public class SaveLoadService {
+   public IEnumerable<FileInfo> GetSaveFiles() { throw new NotImplementedException(); }
+   public void DeleteGame(string saveid) { throw new NotImplementedException(); }
+   public bool GameExists(string saveid) { throw new NotImplementedException(); }
+   public void SaveGame(SaveFile file, byte[] screenshot) { throw new NotImplementedException(); }
+   public Texture2D LoadScreenshot(string saveid) { throw new NotImplementedException(); }
+}
+
+public class ScreenService {
+   public void Push(GSLoadGame screen) { throw new NotImplementedException(); }
+}
+
+}

@@ -1,0 +1,88 @@
+using System;
+using System.Collections.Generic;
+using Game.Services;
+using Game.Services.Filesystem;
+using Game.Session.Assets;
+using Game.Session.Board;
+using Game.Session.Entities;
+using Game.Session.Sim;
+using Game.Systems.Events;
+using Game.UI.Session;
+using Game.UI.Session.Quests;
+
+namespace Game.Session {
+
+// One game session: the managers of a building being played
+public class SessionContext {
+   public ScenarioDefinition scenario;
+   public GameEvents events;
+   public GameClock clock;
+   public MaterialManager materials;
+   public EntityManager entityman;
+   public BoardManager board;
+   public SfxManager sfx;
+   public SimManager sim;
+   public ScheduleManager schedule;
+   public HudManager hud;
+   public QuestManager quest;
+
+   public bool Initialized { get; private set; }
+
+   // in dependency order
+   private List<BaseManager> Managers => new List<BaseManager>() { clock, materials, entityman, board, sfx, sim, schedule };
+
+   public SessionContext(ScenarioDefinition scenario) {
+      this.scenario = scenario;
+   }
+
+   public void Initialize() {
+      events = new GameEvents();
+      clock = new GameClock();
+      materials = new MaterialManager();
+      entityman = new EntityManager();
+      board = new BoardManager();
+      sfx = new SfxManager();
+      sim = new SimManager();
+      schedule = new ScheduleManager();
+      foreach (var manager in Managers) {
+         manager.Initialize(this);
+      }
+      hud = new HudManager();
+      quest = new QuestManager();
+      clock.speed = Game.serv.globals.settings.clock.speed;
+   }
+
+   // a new game on the scenario: its cash, hour and building
+   public void StartNew() {
+      clock.elapsedSimSeconds = scenario.hour * 60 * GameClock.SIM_SECONDS_PER_CALENDAR_MINUTE;
+      sim.player.SetCash(new Money { amount = scenario.cash });
+      foreach (var se in scenario.entities) {
+         board.CreateEntity(se.template, new GridPos(se.x, se.y), true);
+      }
+      Initialized = true;
+      events.SendImmediate(GameEventType.GameStartedWithoutLoading);
+   }
+
+   public void Update() {
+      foreach (var manager in Managers) {
+         manager.Update();
+      }
+      events.Update();
+   }
+
+   public void Release() {
+      board.ClearGameBoardOnShutdown();
+      var managers = Managers;
+      managers.Reverse();
+      foreach (var manager in managers) {
+         manager.Release();
+      }
+      Initialized = false;
+   }
+
+   public SaveFile CreateSaveFile(string saveid) {
+      throw new NotImplementedException();
+   }
+}
+
+}

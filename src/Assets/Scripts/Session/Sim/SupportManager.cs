@@ -1,0 +1,25 @@
+using System;
+using Game.Session.Entities;
+
+namespace Game.Session.Sim {
+
+public class SupportTask {
+   public SupportTaskType type;
+   public int targetid;
+}
+
+public class SupportManager {
+   public bool HasAssignedTask(int agentid) {
+      throw new NotImplementedException();
+   }
+
+   public SupportTask GetAssignedTaskUnsafe(int agentid) {
+      throw new NotImplementedException();
+   }
+
+   public void FinishClaimedTask(Entity agent, bool success, bool isassetgone) {
+      throw new NotImplementedException();
+   }
+}
+
+}

@@ -1,0 +1,31 @@
+using System.Collections.Generic;
+
+namespace Game.AI.Actions
+{
+    // A peep's running task: its actions, and the actions to run when it fails
+    public class GameScript : MideTra.AI.Script
+    {
+        public string task;
+        public ActionContext context;
+        public List<GameAction> failureActions = new List<GameAction>();
+
+        public GameScript(string task, ActionContext context, IEnumerable<GameAction> actions) : base(actions)
+        {
+            this.task = task;
+            this.context = context;
+            foreach (var action in actions)
+            {
+                action.context = context;
+            }
+        }
+
+        public override void InterruptWithActions(List<MideTra.AI.Action> actions)
+        {
+            foreach (var action in actions)
+            {
+                ((GameAction)action).context = context;
+            }
+            base.InterruptWithActions(actions);
+        }
+    }
+}

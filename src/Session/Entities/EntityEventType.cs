@@ -1,0 +1,4 @@
+namespace Game.Session.Entities
+{
+    public enum EntityEventType { Enabled, Disabled }
+}
