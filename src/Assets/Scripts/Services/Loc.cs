@@ -37,7 +37,7 @@ public static class Loc {
 
    public static string TimeSpanMinutes(float simseconds) {
       int minutes = (int)Math.Ceiling(simseconds / global::Game.Session.Sim.GameClock.SIM_SECONDS_PER_CALENDAR_MINUTE);
-      return minutes >= 60 ? Get("time.hours.minutes", "h", minutes / 60, "m", minutes % 60) : Get("time.minutes", "m", minutes);
+      return minutes >= 60 ? Get("time.hours.minutes", "h", minutes / 60, "m", minutes % 60) : GetPluralized("time.minutes", minutes, "m", minutes);
    }
 
    public static string PeepThought(global::Game.PeepThought thought, IRandom rng) {

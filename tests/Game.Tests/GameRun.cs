@@ -1,0 +1,32 @@
+using System;
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace Game.Tests
+{
+    // Starts the game as examples/Player does: the scene prefab, then frames and input.
+    public static class GameRun
+    {
+        public const float FRAME = 1f / 30f;
+
+        public static void Start()
+        {
+            Environment.SetEnvironmentVariable("GAME_DATA_PATH", Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid()));
+            UnityEngine.Debug.quiet = true;
+            Host.Reset();
+            Host.LoadScene("Scene");
+            Host.RunFrame(FRAME);
+        }
+
+        public static void Frames(int count)
+        {
+            for (int i = 0; i < count; i++)
+            {
+                Host.RunFrame(FRAME);
+            }
+        }
+    }
+}
