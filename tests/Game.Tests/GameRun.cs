@@ -21,6 +21,21 @@ namespace Game.Tests
             Host.RunFrame(FRAME);
         }
 
+        // starts and closes the scenario intro, so that the clock runs
+        public static void StartPlaying()
+        {
+            Start();
+            Game.serv.dialogs.RemoveTopPopup();
+        }
+
+        // clicks the object at the path under the root, as the Player's press does
+        public static void Press(GameObject root, string path)
+        {
+            root.transform.Find(path).GetComponent<UnityEngine.EventSystems.IPointerClickHandler>()
+                .OnPointerClick(new UnityEngine.EventSystems.PointerEventData(UnityEngine.EventSystems.EventSystem.current));
+            Host.RunFrame(FRAME);
+        }
+
         public static void Frames(int count)
         {
             for (int i = 0; i < count; i++)

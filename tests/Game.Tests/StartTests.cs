@@ -14,7 +14,7 @@ namespace Game.Tests
         [Fact]
         public void GameStartsWithTheScenarioBuildingPlacedOnTheGrid()
         {
-            GameRun.Start();
+            GameRun.StartPlaying();
             GameRun.Frames(10);
             var ctx = Game.ctx;
             Assert.True(ctx.Initialized);
@@ -74,7 +74,7 @@ namespace Game.Tests
         [Fact]
         public void PausedClockStopsUntilEveryRequesterUnpauses()
         {
-            GameRun.Start();
+            GameRun.StartPlaying();
             var clock = Game.ctx.clock;
             object a = new object(), b = new object();
             clock.Pause(a);

@@ -1,3 +1,4 @@
+using System;
 using Game.Services;
 using Game.Session;
 using MideTra.Utils;
@@ -10,6 +11,8 @@ public class Game : MonoBehaviour {
    public static SessionContext ctx { get; internal set; }
    public static ServiceLocator serv { get; private set; }
    public static Game instance { get; private set; }
+   private float _reclaimIn = -1f;
+   private bool _reclaimRecursive;
 
    private void Awake() {
       instance = this;
@@ -29,6 +32,14 @@ public class Game : MonoBehaviour {
    private void Update() {
       serv.Update();
       ctx?.Update();
+      if (_reclaimIn >= 0f && (_reclaimIn -= Time.deltaTime) < 0f) {
+         Resources.UnloadUnusedAssets();
+         GC.Collect();
+         if (_reclaimRecursive) {
+            GC.WaitForPendingFinalizers();
+            GC.Collect();
+         }
+      }
    }
 
    private void OnDestroy() {
@@ -36,8 +47,10 @@ public class Game : MonoBehaviour {
       ctx = null;
    }
 
+   // unloads unused assets and collects garbage once the delay has passed
    public void ReclaimMemoryAsync(bool recursive, float delay) {
-      throw new System.NotImplementedException();
+      _reclaimIn = delay;
+      _reclaimRecursive = recursive;
    }
 }
 

@@ -56,16 +56,59 @@ public class CameraService {
    }
 }
 
+// The popup stack: only the top popup is active
 public class DialogService {
+   private readonly List<BasePopup> _stack = new List<BasePopup>();
    public MultiSprites multisprites = new MultiSprites();
 
-   public void AddPopup(BasePopup popup) { throw new NotImplementedException(); }
-   public void RemovePopup(BasePopup popup) { throw new NotImplementedException(); }
-   public void RemoveTopPopup() { throw new NotImplementedException(); }
+   public BasePopup Top => _stack.Count > 0 ? _stack[_stack.Count - 1] : null;
+
+   public void AddPopup(BasePopup popup) {
+      var top = Top;
+      if (top != null) {
+         top.OnDeactivated();
+         top.gameObject.SetActive(top.showUnderAnother);
+      }
+      _stack.Add(popup);
+      popup.Open();
+      popup.OnActivated();
+   }
+
+   public void RemovePopup(BasePopup popup) {
+      if (!_stack.Contains(popup)) {
+         return;
+      }
+      bool wastop = popup == Top;
+      if (wastop) {
+         popup.OnDeactivated();
+      }
+      _stack.Remove(popup);
+      popup.Release();
+      var top = Top;
+      if (wastop && top != null) {
+         top.gameObject.SetActive(true);
+         top.OnActivated();
+      }
+   }
+
+   public void RemoveTopPopup() {
+      if (Top != null) {
+         RemovePopup(Top);
+      }
+   }
 }
 
+// Sprites loaded by name outside of prefabs, cached; null for missing art
 public class MultiSprites {
-   public Sprite FindOrTryResourceLoad(string name) { throw new NotImplementedException(); }
+   private readonly Dictionary<string, Sprite> _sprites = new Dictionary<string, Sprite>();
+
+   public Sprite FindOrTryResourceLoad(string name) {
+      Sprite sprite;
+      if (!_sprites.TryGetValue(name, out sprite)) {
+         _sprites[name] = sprite = Resources.Load(name) as Sprite;
+      }
+      return sprite;
+   }
 }
 
 public class SaveLoadService {

@@ -7,6 +7,7 @@ using Game.Session.Board;
 using Game.Session.Entities;
 using Game.Session.Sim;
 using Game.Systems.Events;
+using Game.UI.Popups;
 using Game.UI.Session;
 using Game.UI.Session.Quests;
 
@@ -54,6 +55,10 @@ public class SessionContext {
 
    // a new game on the scenario: its cash, hour and building
    public void StartNew() {
+      var intro = scenario.intro;
+      if (intro != null) {
+         Game.serv.dialogs.AddPopup(new ScenarioIntroPopup(intro.lockey, intro.quest, intro.person));
+      }
       clock.elapsedSimSeconds = scenario.hour * 60 * GameClock.SIM_SECONDS_PER_CALENDAR_MINUTE;
       sim.player.SetCash(new Money { amount = scenario.cash });
       foreach (var se in scenario.entities) {

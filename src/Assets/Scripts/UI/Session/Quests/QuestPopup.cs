@@ -1,27 +1,18 @@
-using System;
-using System.Collections.Generic;
+using Game.Services;
+using Game.Services.Settings;
 using Game.UI.Popups;
+using Game.Util;
 using UnityEngine;
 
 namespace Game.UI.Session.Quests
 {
-	public class QuestDefinition
-	{
-		public string id;
-	}
-
-	public class QuestSettings
-	{
-		public List<QuestDefinition> items = new List<QuestDefinition>();
-
-		public QuestDefinition FindItem(string id) => items.Find(q => q.id == id);
-	}
-
+	// The session's quests, defined in Settings.json
 	public class QuestManager
 	{
-		public QuestSettings settings = new QuestSettings();
+		public QuestSettings settings => Game.serv.globals.settings.quests;
 	}
 
+	// Shows a quest's title and text
 	public class QuestPopup : BasePopup
 	{
 		private readonly QuestDefinition _def;
@@ -31,19 +22,23 @@ namespace Game.UI.Session.Quests
 			_def = def;
 		}
 
+		public QuestDefinition quest => _def;
+
 		protected override GameObject CreateAndAttachGameObject()
 		{
-			throw new NotImplementedException();
+			return UIUtil.MakeUIPrefab(UIPrefab.QuestDialog, UIUtil.FindCanvas());
 		}
 
 		protected override void InitializeGameObject()
 		{
-			throw new NotImplementedException();
+			UIUtil.GetTextMesh(_go, "Panel/Title").text = Loc.Get(_def.title);
+			UIUtil.GetTextMesh(_go, "Panel/Text").text = Loc.Get(_def.text);
+			UIUtil.GetTextMesh(_go, "Panel/Button/Text").text = Loc.Get("button.ok");
+			UIUtil.GetButton(_go, "Panel/Button").onClick.SetListener(Close);
 		}
 
 		protected override void ReleaseGameObject()
 		{
-			throw new NotImplementedException();
 		}
 	}
 }
