@@ -56,15 +56,13 @@ namespace Player
                     Host.RunFrame(FRAME);
                     break;
                 case "press":
-                    var target = FindUI(line.Substring(6).Trim());
-                    var handler = target.GetComponent<IPointerClickHandler>();
-                    if (handler == null) { throw new Exception("nothing to click at " + words[1]); }
-                    handler.OnPointerClick(new PointerEventData(EventSystem.current));
+                    var handlers = FindUI(line.Substring(6).Trim()).GetComponents<IPointerClickHandler>();
+                    if (handlers.Length == 0) { throw new Exception("nothing to click at " + words[1]); }
+                    foreach (var handler in handlers) { handler.OnPointerClick(new PointerEventData(EventSystem.current)); }
                     Host.RunFrame(FRAME);
                     break;
                 case "type":
-                    var field = FindUI(words[1]).GetComponent<InputField>();
-                    field.text = words.Length > 2 ? words[2] : string.Empty;
+                    FindUI(words[1]).GetComponent<InputField>().text = words.Length > 2 ? words[2] : string.Empty;
                     break;
                 case "key":
                     Input.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), words[1]));

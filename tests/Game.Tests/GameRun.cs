@@ -31,8 +31,11 @@ namespace Game.Tests
         // clicks the object at the path under the root, as the Player's press does
         public static void Press(GameObject root, string path)
         {
-            root.transform.Find(path).GetComponent<UnityEngine.EventSystems.IPointerClickHandler>()
-                .OnPointerClick(new UnityEngine.EventSystems.PointerEventData(UnityEngine.EventSystems.EventSystem.current));
+            var target = path == "." ? root.transform : root.transform.Find(path);
+            foreach (var handler in target.gameObject.GetComponents<UnityEngine.EventSystems.IPointerClickHandler>())
+            {
+                handler.OnPointerClick(new UnityEngine.EventSystems.PointerEventData(UnityEngine.EventSystems.EventSystem.current));
+            }
             Host.RunFrame(FRAME);
         }
 

@@ -71,20 +71,29 @@ namespace Game.Session.Entities
 
         public Entity CreateByName(string templatename) => CreateByTemplate(FindTemplate(templatename));
 
-        public Entity CreateByTemplate(EntityTemplate template) => Create(template, _nextid++);
+        public Entity CreateByTemplate(EntityTemplate template) => Create(template, null);
 
-        private Entity Create(EntityTemplate template, int id)
+        // a saved entity, with its id and data
+        public Entity Restore(EntityTemplate template, EntityData data)
+        {
+            _nextid = Math.Max(_nextid, data.ident.id + 1);
+            return Create(template, data);
+        }
+
+        private Entity Create(EntityTemplate template, EntityData data)
         {
             var entity = new Entity
             {
                 config = template,
                 events = new Listeners<EntityEventType>(),
                 components = new EntityComponents(),
-                data = new EntityData(),
+                data = data ?? new EntityData(),
             };
+            int id = data != null ? data.ident.id : _nextid++;
             var rng = new Xorshift();
             rng.Init((uint)id);
-            entity.data.ident = new IdentityData { id = id, rng = rng };
+            entity.data.ident = entity.data.ident ?? new IdentityData { id = id };
+            entity.data.ident.rng = rng;
             foreach (FieldInfo f in typeof(EntityData).GetFields())
             {
                 var config = typeof(EntityTemplate).GetField(f.Name);
@@ -93,7 +102,7 @@ namespace Game.Session.Entities
                     f.SetValue(entity.data, Activator.CreateInstance(f.FieldType));
                 }
             }
-            if (template.unit != null && (template.unit.locname != null || template.unit.locpattern != null))
+            if (data == null && template.unit != null && (template.unit.locname != null || template.unit.locpattern != null))
             {
                 entity.data.unit.instance = UnitInstanceData.Make(template, rng);
             }

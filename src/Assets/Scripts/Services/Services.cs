@@ -51,8 +51,9 @@ public class CameraService {
       main.transform.localPosition = new Vector3(pos.x, pos.y, main.transform.localPosition.z);
    }
 
+   // a PNG of the camera's view; the stand-in renderer draws nothing, so the image is blank
    public byte[] TakeScreenshotForSavefile(int width, int height) {
-      throw new NotImplementedException();
+      return new Texture2D(width, height).EncodeToPNG();
    }
 }
 
@@ -111,16 +112,11 @@ public class MultiSprites {
    }
 }
 
-public class SaveLoadService {
-   public IEnumerable<FileInfo> GetSaveFiles() { throw new NotImplementedException(); }
-   public void DeleteGame(string saveid) { throw new NotImplementedException(); }
-   public bool GameExists(string saveid) { throw new NotImplementedException(); }
-   public void SaveGame(SaveFile file, byte[] screenshot) { throw new NotImplementedException(); }
-   public Texture2D LoadScreenshot(string saveid) { throw new NotImplementedException(); }
-}
-
+// Game states: a pushed state runs at once
 public class ScreenService {
-   public void Push(GSLoadGame screen) { throw new NotImplementedException(); }
+   public void Push(GSLoadGame screen) {
+      screen.Enter();
+   }
 }
 
 }

@@ -68,6 +68,23 @@ public class SessionContext {
       events.SendImmediate(GameEventType.GameStartedWithoutLoading);
    }
 
+   // the saved game: cash, clock, the entities with their data, the board
+   public void Restore(SaveFile file) {
+      clock.elapsedSimSeconds = file.clock;
+      sim.player.tokens = file.tokens;
+      sim.player.SetCash(file.cash);
+      foreach (var saved in file.entities) {
+         var entity = entityman.Restore(entityman.FindTemplate(saved.template), saved.data);
+         saved.data.placement.inserted = false;
+         entity.components.placement.MoveWorld(saved.data.placement.worldpos);
+         entity.enabled = saved.data.ident.enabled;
+      }
+      board.Load(file.board);
+      board.OnAfterLoad();
+      Initialized = true;
+      events.SendImmediate(GameEventType.GameStartedFinishedLoading);
+   }
+
    public void Update() {
       foreach (var manager in Managers) {
          manager.Update();
@@ -86,7 +103,15 @@ public class SessionContext {
    }
 
    public SaveFile CreateSaveFile(string saveid) {
-      throw new NotImplementedException();
+      board.OnBeforeSave();
+      var file = new SaveFile {
+         id = saveid, scenario = scenario, clock = clock.elapsedSimSeconds,
+         cash = sim.player.cash, tokens = sim.player.tokens, board = board.Save(),
+      };
+      foreach (var entity in entityman.entities) {
+         file.entities.Add(new SavedEntity { template = entity.config.template, data = entity.data });
+      }
+      return file;
    }
 }
 

@@ -1,5 +1,7 @@
 using System;
+using System.Collections;
 using System.Collections.Generic;
+using Game.Services;
 
 namespace Game.Session.Board {
 
@@ -31,15 +33,54 @@ public class RangeTracker : SubManager<BoardManager> {
    }
 }
 
+// A value per grid cell
 public class Heatmap {
+   public float[] values;
+   private readonly Grid _grid;
+
+   public Heatmap(Grid grid) {
+      _grid = grid;
+      values = new float[grid.mapwidth * grid.mapheight];
+   }
+
+   private int Index(GridPos pos) => (pos.y - _grid.mapbottom) * _grid.mapwidth + pos.x - _grid.mapleft;
+
+   public float GetValue(GridPos pos) => _grid.FindGridCellOrNull(pos) != null ? values[Index(pos)] : 0f;
+
    public void IncrementValue(GridPos pos, float delta) {
-      throw new NotImplementedException();
+      if (_grid.FindGridCellOrNull(pos) != null) {
+         values[Index(pos)] += delta;
+      }
    }
 }
 
-public class Heatmaps : SubManager<BoardManager> {
-   public Heatmap GetHeatmap(HeatmapType type) {
-      throw new NotImplementedException();
+public class Heatmaps : SubManager<BoardManager>, ISaveLoadProvider {
+   private readonly Dictionary<HeatmapType, Heatmap> _maps = new Dictionary<HeatmapType, Heatmap>();
+
+   public override void Initialize(BoardManager manager) {
+      base.Initialize(manager);
+      foreach (HeatmapType type in Enum.GetValues(typeof(HeatmapType))) {
+         _maps[type] = new Heatmap(manager.grid);
+      }
+   }
+
+   public Heatmap GetHeatmap(HeatmapType type) => _maps[type];
+
+   public Hashtable Save() {
+      var data = new Hashtable();
+      foreach (var kvp in _maps) {
+         data[kvp.Key.ToString()] = kvp.Value.values;
+      }
+      return data;
+   }
+
+   public void Load(Hashtable data) {
+      foreach (var kvp in _maps) {
+         var values = SaveLoadUtils.Get<float[]>(data, kvp.Key.ToString());
+         if (values != null && values.Length == kvp.Value.values.Length) {
+            kvp.Value.values = values;
+         }
+      }
    }
 }
 
