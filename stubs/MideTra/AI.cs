@@ -69,6 +69,14 @@ public class Script {
       }
    }
 
+   // runs these actions from now on, in place of the rest
+   protected void Replace(IEnumerable<Action> list) {
+      actions.Clear();
+      actions.AddRange(list);
+      foreach (var a in actions) { a.Script = this; }
+      _index = 0;
+   }
+
    public void Stop() {
       if (!IsDone) { Finish(false); }
    }

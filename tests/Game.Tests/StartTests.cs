@@ -19,7 +19,7 @@ namespace Game.Tests
             var ctx = Game.ctx;
             Assert.True(ctx.Initialized);
             Assert.Equal(50000, ctx.sim.player.cash.amount);
-            Assert.Equal(40, ctx.entityman.entities.Count());
+            Assert.Equal(41, ctx.entityman.entities.Count());
 
             var office = ctx.board.grid.FindEntityOrNull(new GridPos(14, 1));
             Assert.Equal("office", office.config.template);

@@ -22,5 +22,6 @@ namespace Game.Session.Entities
         public TrashComponent trash;
         public VendingComponent vending;
         public VfxComponent vfx;
+        public PathComponent path;
     }
 }

@@ -58,6 +58,7 @@ namespace Game.Session.Entities
             foreach (var e in _entities.Values)
             {
                 e.components.sprite?.Update(dt);
+                e.components.path?.Update(dt);
             }
         }
 

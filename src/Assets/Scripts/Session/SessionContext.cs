@@ -64,6 +64,9 @@ public class SessionContext {
       foreach (var se in scenario.entities) {
          board.CreateEntity(se.template, new GridPos(se.x, se.y), true);
       }
+      foreach (var entity in entityman.entities) {
+         entity.components.workplace?.HireWorkers();
+      }
       Initialized = true;
       events.SendImmediate(GameEventType.GameStartedWithoutLoading);
    }
@@ -90,6 +93,7 @@ public class SessionContext {
          manager.Update();
       }
       events.Update();
+      board.DrawDebug();
    }
 
    public void Release() {

@@ -1,7 +1,6 @@
-using System;
-
 namespace Game.AI.Actions
 {
+    // Fails when the connector about to be used is broken or gone
     public class ActionCheckBrokenPathElement : GameAction
     {
         private readonly int _linkentityid;
@@ -19,7 +18,8 @@ namespace Game.AI.Actions
         internal override void OnStarted()
         {
             base.OnStarted();
-            throw new NotImplementedException();
+            var connector = Game.ctx.entityman.Find(_linkentityid);
+            Stop(connector != null && !connector.data.placement.broken);
         }
     }
 }

@@ -1,10 +1,10 @@
-using System;
-
 namespace Game.AI.Actions
 {
+    // Waits the given sim seconds
     public class ActionPause : GameAction
     {
         private readonly float _seconds;
+        private float _waited;
 
         public ActionPause(float seconds)
         {
@@ -19,7 +19,11 @@ namespace Game.AI.Actions
         internal override void OnUpdate()
         {
             base.OnUpdate();
-            throw new NotImplementedException();
+            _waited += Game.ctx.clock.deltaTimeSim;
+            if (_waited >= _seconds)
+            {
+                Stop(true);
+            }
         }
     }
 }

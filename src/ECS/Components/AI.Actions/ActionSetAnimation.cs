@@ -1,4 +1,3 @@
-using System;
 using Game.Session.Entities.Config;
 
 namespace Game.AI.Actions
@@ -15,7 +14,8 @@ namespace Game.AI.Actions
         internal override void OnStarted()
         {
             base.OnStarted();
-            throw new NotImplementedException();
+            agent.components.sprite.Play(name.ToString());
+            Stop(true);
         }
     }
 }

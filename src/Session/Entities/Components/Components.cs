@@ -34,34 +34,6 @@ namespace Game.Session.Entities.Components
         }
     }
 
-    public class PeepComponent : BaseComponent
-    {
-        public void SetPeepAndCartVisibility(global::Game.Components.VisibilityConstraint constraint, bool visible)
-        {
-            throw new NotImplementedException();
-        }
-
-        public void UpdateWalkingPosition(WorldPos pos, Config.PeepAnim anim)
-        {
-            throw new NotImplementedException();
-        }
-
-        public Entity FindWorkplace()
-        {
-            throw new NotImplementedException();
-        }
-
-        public void SetUsingCart(bool usingcart)
-        {
-            throw new NotImplementedException();
-        }
-
-        public void OnNavigationFail(GridCell target, GridPosF targetpos)
-        {
-            throw new NotImplementedException();
-        }
-    }
-
     public class HotelRoomComponent : BaseComponent
     {
         public bool isDirty;
@@ -93,6 +65,21 @@ namespace Game.Session.Entities.Components
 
     public class WorkplaceComponent : BaseComponent
     {
+        // takes on peeps of its worker templates that work nowhere yet
+        public void HireWorkers()
+        {
+            var config = entity.config.workplace;
+            var workers = entity.data.workplace.workers;
+            foreach (var peep in Game.ctx.entityman.entities)
+            {
+                if (workers.Count < config.GetWorkerCount() && peep.data.peep != null && !peep.data.peep.HasWorkHere
+                    && config.workertemplates.Contains(peep.config.template))
+                {
+                    peep.data.peep.workid = entity.id;
+                    workers.Add(new Sim.WorkerInstance { peepid = peep.id });
+                }
+            }
+        }
     }
 
     public class TrashComponent : BaseComponent

@@ -38,15 +38,17 @@ namespace Game.Components
             anim = null;
         }
 
-        // plays the animation whose sprite has this name
+        // plays the animation whose sprite has this name; a sprite without an entry of its own
+        // plays as the first entry does
         public void Play(string img)
         {
             if (anim.anim != null && anim.anim.img == img) { return; }
-            var entry = entity.config.sprite.anims.Find(a => a.img == img);
+            var anims = entity.config.sprite.anims;
+            var entry = anims.Find(a => a.img == img);
             if (entry == null)
             {
-                Logger.Warning("No animation " + img + " for " + entity);
-                return;
+                entry = new AnimationEntry { atlas = anims[0].atlas, layer = anims[0].layer, img = img };
+                anims.Add(entry);
             }
             Play(entry);
         }

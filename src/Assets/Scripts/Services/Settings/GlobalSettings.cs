@@ -11,6 +11,10 @@ public class EconomySettings {
    public RelocationConfig relocation = new RelocationConfig();
 }
 
+public class ScheduleSettings {
+   public bool debug;
+}
+
 public class ClockSettings {
    public float speed = 1;
 }
@@ -33,6 +37,7 @@ public class GlobalSettings {
    public EconomySettings economy = new EconomySettings();
    public ClockSettings clock = new ClockSettings();
    public QuestSettings quests = new QuestSettings();
+   public ScheduleSettings schedule = new ScheduleSettings();
 }
 
 }

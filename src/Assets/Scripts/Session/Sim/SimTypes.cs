@@ -10,6 +10,7 @@ public class VisitorSpawnRequest {
 }
 
 public class WorkerInstance {
+   public int peepid;
 }
 
 public class TrashTransferResult {

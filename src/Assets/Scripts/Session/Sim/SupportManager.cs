@@ -9,6 +9,11 @@ public class SupportTask {
 }
 
 public class SupportManager {
+   // the id of the asset of the nearest open task, now claimed by the agent; 0 when none
+   public int ClaimTask(Entity agent) {
+      throw new NotImplementedException();
+   }
+
    public bool HasAssignedTask(int agentid) {
       throw new NotImplementedException();
    }

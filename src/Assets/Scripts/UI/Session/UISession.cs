@@ -1,6 +1,9 @@
 using System;
+using System.Collections.Generic;
+using Game.Services;
 using Game.Session.Board;
 using Game.UI.Session.Flyouts;
+using Game.Util;
 using UnityEngine;
 
 namespace Game.UI.Session
@@ -9,18 +12,28 @@ namespace Game.UI.Session
 	public class HudManager
 	{
 		public FlyoutManager flyouts = new FlyoutManager();
+		public HashSet<string> shownHints = new HashSet<string>();
 	}
 
+	// A hint shown once per game; its button runs an action, or centres the camera on a place
 	public static class OneTimeHintUtil
 	{
 		public static void ShowHint(string key, Action onClick)
 		{
-			throw new NotImplementedException();
+			if (!Game.ctx.hud.shownHints.Add(key)) {
+				return;
+			}
+			var go = UIUtil.MakeUIPrefab(UIPrefab.OneTimeHintPanel, UIUtil.FindCanvas());
+			UIUtil.GetTextMesh(go, "Text").text = Loc.Get(key);
+			UIUtil.GetButton(go, "Button").onClick.SetListener(() => {
+				UnityEngine.Object.Destroy(go);
+				onClick();
+			});
 		}
 
 		public static void ShowHint(string key, GridPosF pos)
 		{
-			throw new NotImplementedException();
+			ShowHint(key, () => Game.serv.camera.CenterOn(Game.ctx.board.grid.GridPosFToWorldPos(pos)));
 		}
 	}
 }

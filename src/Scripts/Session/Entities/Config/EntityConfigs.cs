@@ -14,16 +14,24 @@ namespace Game.Session.Entities.Config
     {
     }
 
-    public class PathConfig
+    public class PathConfig : BaseConfig
     {
         public PathModType type;
         public float speed = 1;
+        public override Type GetComponentType() => typeof(PathComponent);
+    }
+
+    public class PeepTaskHour
+    {
+        public string task;
+        public float hour;
     }
 
     public class PeepConfig : BaseConfig
     {
         public bool hasCart;
         public bool isHotelGuest;
+        public System.Collections.Generic.List<PeepTaskHour> schedule;
         public override Type GetComponentType() => typeof(PeepComponent);
     }
 
