@@ -19,7 +19,7 @@ namespace Game.Tests
             var ctx = Game.ctx;
             Assert.True(ctx.Initialized);
             Assert.Equal(50000, ctx.sim.player.cash.amount);
-            Assert.Equal(41, ctx.entityman.entities.Count());
+            Assert.Equal(54, ctx.entityman.entities.Count());
 
             var office = ctx.board.grid.FindEntityOrNull(new GridPos(14, 1));
             Assert.Equal("office", office.config.template);
@@ -95,10 +95,10 @@ namespace Game.Tests
         {
             GameRun.Start();
             GameRun.Frames(1);
-            var office = GameObject.Find("Audio/Effects/office");
+            var hotel = GameObject.Find("Audio/Effects/hotel");
             var coffee = GameObject.Find("Audio/Effects/coffee");
-            Assert.Equal(new Vector3(150, 30, 0), office.transform.localPosition);
-            Assert.False(office.GetComponent<TenantRandomizer>().muted);
+            Assert.Equal(new Vector3(135, 70, 0), hotel.transform.localPosition);
+            Assert.False(hotel.GetComponent<TenantRandomizer>().muted);
             Assert.True(coffee.GetComponent<TenantRandomizer>().muted);
         }
 

@@ -93,6 +93,7 @@ public class SessionContext {
          manager.Update();
       }
       events.Update();
+      hud.flyouts.Update(clock.deltaTimeSim);
       board.DrawDebug();
    }
 

@@ -28,9 +28,29 @@ namespace Game.Session.Entities.Components
 
     public class UnitComponent : BaseComponent
     {
+        // the unit's satisfaction follows its workers' happiness; force sets it at once
         public void UpdateSatisfaction(bool force)
         {
-            throw new NotImplementedException();
+            var workers = entity.data.workplace?.workers;
+            if (workers == null || workers.Count == 0)
+            {
+                return;
+            }
+            float sum = 0f;
+            foreach (var worker in workers)
+            {
+                sum += Game.ctx.entityman.Find(worker.peepid)?.data.peep.happiness.current ?? 0f;
+            }
+            var sat = entity.data.unit.satvalue;
+            if (force)
+            {
+                sat.SetGoalAndCurrent(sum / workers.Count);
+            }
+            else
+            {
+                sat.SetGoal(sum / workers.Count);
+                sat.Update();
+            }
         }
     }
 
