@@ -56,8 +56,8 @@ namespace Game.Tests
             Assert.Equal(new[] { "ActionNavigate", "ActionFollowPath", "ActionCheckBrokenPathElement", "ActionFollowPath", "ActionFollowPath", "ActionFollowPath", "ActionDebugText" },
                 RunTaskUntilRouted(Peep("worker"), "go-to-work"));
             Assert.Equal(new[] { "ActionNavigate", "ActionFollowPath", "ActionFollowPath", "ActionSetAnimation", "ActionWaitForElevator", "ActionPause", "ActionChangeVisibility", "ActionPause",
-                    "ActionFollowPath", "ActionWaitForElevator", "ActionPause", "ActionChangeVisibility", "ActionFollowPath", "ActionFollowPath" },
-                RunTaskUntilRouted(Peep("guest"), "visit-hotel"));
+                    "ActionFollowPath", "ActionWaitForElevator", "ActionPause", "ActionChangeVisibility", "ActionFollowPath", "ActionFollowPath", "ActionHotelCheckIn" },
+                RunTaskUntilRouted(Peep("guest"), "hotel-check-in"));
             var resident = RunTaskUntilRouted(Peep("resident"), "go-home");
             Assert.Equal(new[] { "ActionCheckBrokenPathElement", "ActionChangeVisibility", "ActionFollowPath", "ActionChangeVisibility", "ActionFollowPath", "ActionFollowPath" },
                 resident.Skip(resident.Length - 6));
@@ -68,7 +68,7 @@ namespace Game.Tests
         {
             GameRun.StartPlaying();
             var guest = Peep("guest");
-            guest.components.peep.StartTask("visit-hotel");
+            guest.components.peep.StartTask("hotel-check-in");
             bool hidden = false;
             for (int i = 0; i < 600 && !guest.components.peep.script.IsDone; i++)
             {

@@ -31,7 +31,7 @@ namespace Game.AI.Actions
                 var asset = Game.ctx.entityman.Find(support.targetid);
                 if (asset != null) {
                     var range = Game.ctx.board.nav.ranges.FindRangeThatContains(Session.Board.RangeType.Nav, asset.data.placement.gridpos);
-                    isassetgone = range != null;
+                    isassetgone = range == null;
                 }
             }
 

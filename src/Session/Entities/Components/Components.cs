@@ -56,30 +56,83 @@ namespace Game.Session.Entities.Components
 
     public class HotelRoomComponent : BaseComponent
     {
-        public bool isDirty;
+        public override void Initialize(Entity entity)
+        {
+            base.Initialize(entity);
+            entity.data.service = entity.data.service ?? new Data.ServiceData();
+        }
+
+        public bool isDirty => entity.data.unit.grime > 0;
+
+        // a dirty room asks for housekeeping
+        public void SetDirty(bool dirty)
+        {
+            entity.data.unit.grime = dirty ? 1 : 0;
+            if (dirty)
+            {
+                Game.ctx.sim.support.OpenTask(Sim.SupportTaskType.Housekeeping, entity.id);
+            }
+        }
     }
 
     public class ServiceComponent : BaseComponent
     {
+        // the visit price, into cash and the unit's daily revenues
         public void PayForVisit(Entity peep)
         {
-            throw new NotImplementedException();
+            Earn(entity, (Sim.Money)entity.config.service.price);
+        }
+
+        public static void Earn(Entity unit, Sim.Money amount)
+        {
+            Game.ctx.sim.player.Earn(amount);
+            ref var today = ref unit.data.service.today;
+            today.revs = new Sim.Money { amount = today.revs.amount + amount.amount };
+            today.customers++;
         }
     }
 
     public class EventspaceComponent : BaseComponent
     {
+        private static int s_lastevent;
+        public int eventid;
+
+        public override void Initialize(Entity entity)
+        {
+            base.Initialize(entity);
+            entity.data.service = entity.data.service ?? new Data.ServiceData();
+        }
+
+        public void StartShow()
+        {
+            eventid = ++s_lastevent;
+        }
+
+        // the ticket, while a show is on; the attendee then attends it
         public void PayToAttend(Entity peep)
         {
-            throw new NotImplementedException();
+            if (eventid == 0)
+            {
+                return;
+            }
+            ServiceComponent.Earn(entity, (Sim.Money)entity.config.eventspace.ticket);
+            peep.data.peep.eventstate.eventid = eventid;
         }
     }
 
     public class TokenGrantComponent : BaseComponent
     {
+        // a Buzz token granted (happy) or taken (upset), with the config's probability
         public void MaybeGenerateBuzz(Entity peep, bool happy)
         {
-            throw new NotImplementedException();
+            var config = entity.config.tokens;
+            var rng = new MideTra.Math.Xorshift();
+            rng.Init(peep.components.ident.ConvertIdToHashUInt((uint)entity.id));
+            if (rng.GenerateFloat() < (happy ? config.happybuzzprob : config.upsetbuzzprob))
+            {
+                Game.ctx.sim.player.AddTokens(Sim.TokenType.Buzz, happy ? 1 : -1);
+                entity.data.service.today.buzz += happy ? 1 : -1;
+            }
         }
     }
 

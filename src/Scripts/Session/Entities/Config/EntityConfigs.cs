@@ -50,6 +50,23 @@ namespace Game.Session.Entities.Config
         public override Type GetComponentType() => typeof(EmptySpaceComponent);
     }
 
+    public class HotelRoomConfig : BaseConfig
+    {
+        public override Type GetComponentType() => typeof(HotelRoomComponent);
+    }
+
+    public class ServiceConfig : BaseConfig
+    {
+        public float price;
+        public override Type GetComponentType() => typeof(ServiceComponent);
+    }
+
+    public class EventspaceConfig : BaseConfig
+    {
+        public float ticket;
+        public override Type GetComponentType() => typeof(EventspaceComponent);
+    }
+
     public class SfxConfig : BaseConfig
     {
         public string emitter;

@@ -16,6 +16,9 @@ namespace Game.Session.Entities.Config
         public ResidenceConfig residence;
         public EmptySpaceConfig emptyspace;
         public SfxConfig sfx;
+        public HotelRoomConfig hotelroom;
+        public ServiceConfig service;
+        public EventspaceConfig eventspace;
         public WorkplaceConfig workplace;
         public TokenGrantConfig tokens;
         public TrashConfig trash;
