@@ -2,11 +2,12 @@
 // and shows the scene as text. Commands, one per line on standard input:
 //   frames N          run N frames of 1/30 s
 //   click X Y         left click at that world point
-//   press PATH        click the UI object at that path under the canvas
+//   press PATH        click the UI object at that path under the canvas (PATH#N: the Nth of several, from 0)
 //   type PATH TEXT    set the text of an InputField
 //   key NAME          press a key (a KeyCode name) for one frame
 //   scene             print the active scene tree: names, positions, texts
 using System;
+using System.Collections.Generic;
 using System.Globalization;
 using System.Text;
 using TMPro;
@@ -81,20 +82,23 @@ namespace Player
 
         static float Num(string s) => float.Parse(s, CultureInfo.InvariantCulture);
 
-        // the active object under the canvas whose path ends with the given path, the newest first
+        // an active object under the canvas whose path ends with the given path: the last one,
+        // or with #N the Nth in tree order
         static GameObject FindUI(string path)
         {
-            var found = Find(GameObject.FindGameObjectWithTag("MainCanvas").transform, "", "/" + path);
-            if (found == null) { throw new Exception("no UI object at " + path); }
-            return found.gameObject;
+            int hash = path.LastIndexOf('#');
+            var found = new List<Transform>();
+            Find(GameObject.FindGameObjectWithTag("MainCanvas").transform, "", "/" + (hash < 0 ? path : path.Substring(0, hash)), found);
+            int n = hash < 0 ? found.Count - 1 : int.Parse(path.Substring(hash + 1));
+            if (n < 0 || n >= found.Count) { throw new Exception("no UI object at " + path); }
+            return found[n].gameObject;
         }
 
-        static Transform Find(Transform t, string prefix, string path)
+        static void Find(Transform t, string prefix, string path, List<Transform> found)
         {
-            if (!t.gameObject.activeSelf) { return null; }
-            Transform found = null;
-            foreach (Transform child in t) { found = Find(child, prefix + "/" + child.name, path) ?? found; }
-            return found ?? (prefix.EndsWith(path) ? t : null);
+            if (!t.gameObject.activeSelf) { return; }
+            if (prefix.EndsWith(path)) { found.Add(t); }
+            foreach (Transform child in t) { Find(child, prefix + "/" + child.name, path, found); }
         }
 
         static void Print(GameObject go, int depth, StringBuilder sb)

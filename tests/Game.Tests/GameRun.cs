@@ -39,6 +39,14 @@ namespace Game.Tests
             Host.RunFrame(FRAME);
         }
 
+        // a left click at a world point, as the Player's click does
+        public static void Click(float x, float y)
+        {
+            Input.SetMousePosition(Camera.main.WorldToScreenPoint(new Vector3(x, y, 0)));
+            Input.PressMouseButton(0);
+            Host.RunFrame(FRAME);
+        }
+
         public static void Frames(int count)
         {
             for (int i = 0; i < count; i++)

@@ -53,6 +53,11 @@ public class Game : MonoBehaviour, IKeyboardHandler {
 
    private void Update() {
       serv.Update();
+      if (ctx != null && Input.GetMouseButtonDown(0) && !Util.UIUtil.IsInputOverUI) {
+         var grid = ctx.board.grid;
+         var world = Camera.main.ScreenToWorldPoint(Input.mousePosition);
+         ctx.board.DoSelect(grid.FindEntityOrNull(grid.WorldPosToGridPos((Session.Board.WorldPos)world)));
+      }
       ctx?.Update();
       if (_reclaimIn >= 0f && (_reclaimIn -= Time.deltaTime) < 0f) {
          Resources.UnloadUnusedAssets();

@@ -98,6 +98,7 @@ public class SessionContext {
    }
 
    public void Release() {
+      sim.moveins.HideDialogs();
       board.ClearGameBoardOnShutdown();
       var managers = Managers;
       managers.Reverse();

@@ -3,16 +3,23 @@ using Game.Session.Board;
 
 namespace Game.Session.Entities.Components
 {
+    // A selected empty space shows its move-in dialog
     public class SelectionComponent : BaseComponent
     {
         public void OnSelected(BoardManager board)
         {
-            throw new NotImplementedException();
+            if (entity.components.emptyspace != null)
+            {
+                Game.ctx.sim.moveins.ShowDialog(entity);
+            }
         }
 
         public void OnDeselected(BoardManager board)
         {
-            throw new NotImplementedException();
+            if (entity.components.emptyspace != null)
+            {
+                Game.ctx.sim.moveins.HideDialogs();
+            }
         }
     }
 

@@ -38,6 +38,7 @@ public class GlobalSettings {
    public ClockSettings clock = new ClockSettings();
    public QuestSettings quests = new QuestSettings();
    public ScheduleSettings schedule = new ScheduleSettings();
+   public List<Session.Sim.MoveInsDefinition> moveins = new List<Session.Sim.MoveInsDefinition>();
 }
 
 }

@@ -30,6 +30,7 @@ public class SimManager : BaseManager {
    public override void Update() {
       base.Update();
       peeps.Update();
+      moveins.Update();
    }
 }
 

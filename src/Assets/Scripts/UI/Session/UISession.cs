@@ -13,6 +13,8 @@ namespace Game.UI.Session
 	{
 		public FlyoutManager flyouts = new FlyoutManager();
 		public HashSet<string> shownHints = new HashSet<string>();
+		public MoveIns.MoveInAdDialog moveinAds = new MoveIns.MoveInAdDialog();
+		public MoveIns.MoveInTenantsDialog moveinTenants = new MoveIns.MoveInTenantsDialog();
 	}
 
 	// A hint shown once per game; its button runs an action, or centres the camera on a place
