@@ -47,9 +47,7 @@ public class HotelManager {
       int days = Game.ctx.clock.day - peep.hotellastpaiddate;
       if (days > 0) {
          var amount = new Money { amount = (int)ComputeRoomRate(room.config.template) * peep.hotelguestrate * days };
-         Game.ctx.sim.player.Earn(amount);
-         ref var today = ref room.data.service.today;
-         today.revs = new Money { amount = today.revs.amount + amount.amount };
+         Entities.Components.ServiceComponent.Earn(room, amount);
          peep.hotellastpaiddate = Game.ctx.clock.day;
       }
       room.components.hotelroom.SetDirty(true);
