@@ -41,7 +41,7 @@ public class Script {
    }
 
    // puts the actions right after the running one
-   public virtual void InterruptWithActions(List<Action> list) {
+   public void InterruptWithActions(List<Action> list) {
       foreach (var a in list) { a.Script = this; }
       actions.InsertRange(_index + 1, list);
    }

@@ -14,7 +14,7 @@ namespace Game.AI.Actions
     // An action of a peep's script
     public abstract class GameAction : MideTra.AI.Action
     {
-        public ActionContext context;
+        public ActionContext context => ((GameScript)Script).context;
         public Entity agent => context.agent;
 
         public abstract GameAction Clone();

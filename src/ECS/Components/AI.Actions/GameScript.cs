@@ -14,19 +14,6 @@ namespace Game.AI.Actions
         {
             this.task = task;
             this.context = context;
-            foreach (var action in this.actions)
-            {
-                ((GameAction)action).context = context;
-            }
-        }
-
-        public override void InterruptWithActions(List<MideTra.AI.Action> actions)
-        {
-            foreach (var action in actions)
-            {
-                ((GameAction)action).context = context;
-            }
-            base.InterruptWithActions(actions);
         }
 
         protected override void Finish(bool success)
@@ -36,10 +23,6 @@ namespace Game.AI.Actions
                 failed = true;
                 if (failureActions.Count > 0)
                 {
-                    foreach (var action in failureActions)
-                    {
-                        action.context = context;
-                    }
                     Replace(failureActions);
                     return;
                 }

@@ -61,7 +61,8 @@ namespace Game.Session.Entities.Components
         }
     }
 
-    public class HotelRoomComponent : BaseComponent
+    // A unit that earns: its payments go into cash and its daily revenues
+    public abstract class EarningComponent : BaseComponent
     {
         public override void Initialize(Entity entity)
         {
@@ -69,6 +70,17 @@ namespace Game.Session.Entities.Components
             entity.data.service = entity.data.service ?? new Data.ServiceData();
         }
 
+        public void Earn(Sim.Money amount)
+        {
+            Game.ctx.sim.player.Earn(amount);
+            ref var today = ref entity.data.service.today;
+            today.revs = new Sim.Money { amount = today.revs.amount + amount.amount };
+            today.customers++;
+        }
+    }
+
+    public class HotelRoomComponent : EarningComponent
+    {
         public bool isDirty => entity.data.unit.grime > 0;
 
         // a dirty room asks for housekeeping
@@ -82,33 +94,18 @@ namespace Game.Session.Entities.Components
         }
     }
 
-    public class ServiceComponent : BaseComponent
+    public class ServiceComponent : EarningComponent
     {
-        // the visit price, into cash and the unit's daily revenues
         public void PayForVisit(Entity peep)
         {
-            Earn(entity, (Sim.Money)entity.config.service.price);
-        }
-
-        public static void Earn(Entity unit, Sim.Money amount)
-        {
-            Game.ctx.sim.player.Earn(amount);
-            ref var today = ref unit.data.service.today;
-            today.revs = new Sim.Money { amount = today.revs.amount + amount.amount };
-            today.customers++;
+            Earn((Sim.Money)entity.config.service.price);
         }
     }
 
-    public class EventspaceComponent : BaseComponent
+    public class EventspaceComponent : EarningComponent
     {
         private static int s_lastevent;
         public int eventid;
-
-        public override void Initialize(Entity entity)
-        {
-            base.Initialize(entity);
-            entity.data.service = entity.data.service ?? new Data.ServiceData();
-        }
 
         public void StartShow()
         {
@@ -122,7 +119,7 @@ namespace Game.Session.Entities.Components
             {
                 return;
             }
-            ServiceComponent.Earn(entity, (Sim.Money)entity.config.eventspace.ticket);
+            Earn((Sim.Money)entity.config.eventspace.ticket);
             peep.data.peep.eventstate.eventid = eventid;
         }
     }

@@ -47,7 +47,7 @@ public class HotelManager {
       int days = Game.ctx.clock.day - peep.hotellastpaiddate;
       if (days > 0) {
          var amount = new Money { amount = (int)ComputeRoomRate(room.config.template) * peep.hotelguestrate * days };
-         Entities.Components.ServiceComponent.Earn(room, amount);
+         room.components.hotelroom.Earn(amount);
          peep.hotellastpaiddate = Game.ctx.clock.day;
       }
       room.components.hotelroom.SetDirty(true);
