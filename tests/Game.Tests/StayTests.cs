@@ -122,6 +122,20 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void ANewDayMovesTheServicesTakingsToYesterday()
+        {
+            GameRun.StartPlaying();
+            var coffee = Find("coffee");
+            RunUntil(23.9f);
+            var day1 = coffee.data.service.today;
+            Assert.True(day1.customers > 0);
+            RunUntil(24.1f);
+            Assert.Equal(day1, coffee.data.service.yesterday);
+            Assert.Equal(0, coffee.data.service.today.customers);
+            Assert.Equal(0, coffee.data.service.today.revs.amount);
+        }
+
+        [Fact]
         public void BuzzIsGrantedOrTakenWithTheConfiguredProbability()
         {
             GameRun.StartPlaying();

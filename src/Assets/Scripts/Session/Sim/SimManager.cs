@@ -12,6 +12,7 @@ public class SimManager : BaseManager {
    public SupportManager support;
    public EventspaceManager eventspaces;
    public MoveInsManager moveins;
+   private int _day = -1;
 
    public override List<Type> GetManagerDependencies() {
       return new List<Type>() { typeof(GameClock), typeof(BoardManager) };
@@ -29,8 +30,20 @@ public class SimManager : BaseManager {
 
    public override void Update() {
       base.Update();
+      RotateServiceLogs();
       peeps.Update();
       moveins.Update();
+   }
+
+   // on each new day the services' daily revenues move on by one; a session starts from its clock's day
+   private void RotateServiceLogs() {
+      int day = ctx.clock.day;
+      if (_day >= 0 && day != _day) {
+         foreach (var entity in ctx.entityman.entities) {
+            entity.data.service?.LogRotate();
+         }
+      }
+      _day = day;
    }
 }
 
