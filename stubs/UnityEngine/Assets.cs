@@ -39,6 +39,7 @@ namespace UnityEngine {
       public void Apply() { }
 
       public byte[] EncodeToPNG() {
+         if (destroyed) throw new NullReferenceException("The Texture2D has been destroyed");
          var idat = new MemoryStream();
          using (var z = new ZLibStream(idat, CompressionLevel.Optimal, true)) {
             var row = new byte[w * 4 + 1];

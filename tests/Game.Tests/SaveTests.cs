@@ -113,5 +113,21 @@ namespace Game.Tests
             Assert.Null(preview.texture);
             Assert.Equal(0f, preview.color.a);
         }
+
+        [Fact]
+        public void SavingOverAGameWithoutScreenshotAfterPreviewingTheNewSlotStillWritesOne()
+        {
+            GameRun.StartPlaying();
+            SaveAs("old");
+            GameRun.Frames(1);
+            File.Delete(SavePath("old", ".png"));
+            Input.PressKey(KeyCode.F5);
+            GameRun.Frames(1);
+            GameRun.Press(Top, "Panel/Body/Saves List/New Save Panel(Clone)");
+            GameRun.Press(Top, "Panel/Body/Saves List/Save File Panel(Clone)");
+            GameRun.Press(Top, "Panel/Buttons/Load Save Button");
+            GameRun.Press(Top, "Panel/Ok Button");
+            Assert.True(File.Exists(SavePath("old", ".png")));
+        }
     }
 }
