@@ -68,5 +68,21 @@ namespace Game.Tests
             Assert.Equal(1f, Worker.data.peep.log.Last().valence);
             Assert.Equal(0, Game.ctx.hud.flyouts.Count);
         }
+
+        [Fact]
+        public void ReadingTheLastThoughtLeavesTheLogOldestFirst()
+        {
+            GameRun.StartPlaying();
+            var worker = Worker;
+            for (int i = 0; i < PeepData.LOGSIZE; i++)
+            {
+                ActionLogThought.AddThought(worker, i % 2 == 0 ? PeepThought.FindLunchFail : PeepThought.FindCoffeeOK, i % 2 == 0 ? -0.1f : 0.1f);
+                GameRun.Frames(1);
+            }
+            PeepData.GetLastThought(worker);
+            ActionLogThought.AddThought(worker, PeepThought.FindCoffeeOK, 0.1f);
+            var times = worker.data.peep.log.Select(l => l.timestamp).ToList();
+            Assert.Equal(times.OrderBy(t => t), times);
+        }
     }
 }

@@ -27,7 +27,7 @@ namespace Game.Session.Entities.Data
         {
             if (Math.Sign(valence) == Math.Sign(other.valence))
             {
-                return timestamp > other.timestamp ? -1 : 1;
+                return other.timestamp.CompareTo(timestamp);
             }
             else
             {
@@ -293,11 +293,12 @@ namespace Game.Session.Entities.Data
         {
             _randommock.Init((uint)peep.id);
 
-            peep.data.peep.log.Sort();
+            var log = new List<PeepLogEntry>(peep.data.peep.log); // sorted apart, so the log stays oldest first
+            log.Sort();
 
-            if (peep.data.peep.log.Count > 0)
+            if (log.Count > 0)
             {
-                return Loc.PeepThought(peep.data.peep.log[0].thought, _randommock);
+                return Loc.PeepThought(log[0].thought, _randommock);
             }
             else
             {
