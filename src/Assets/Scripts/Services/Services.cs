@@ -106,7 +106,7 @@ public class MultiSprites {
    public Sprite FindOrTryResourceLoad(string name) {
       Sprite sprite;
       if (!_sprites.TryGetValue(name, out sprite)) {
-         _sprites[name] = sprite = Resources.Load(name) as Sprite;
+         _sprites[name] = sprite = Resources.Load<Sprite>(name);
       }
       return sprite;
    }

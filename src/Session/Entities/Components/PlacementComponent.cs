@@ -42,7 +42,7 @@ namespace Game.Session.Entities.Components
                 if (cell.unitId == entity.id) { cell.ClearUnitId(); }
                 if (cell.wallId == entity.id) { cell.ClearWallId(); }
             });
-            if (!shutdown) { Game.ctx.board.space.OnPlaced(entity); }
+            if (!shutdown) { Game.ctx.board.space.OnRemoved(entity); }
         }
 
         private void ForEachFootprintCell(System.Action<GridCell> fn)

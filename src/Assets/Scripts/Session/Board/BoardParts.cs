@@ -23,6 +23,10 @@ public class SpaceTracker : SubManager<BoardManager> {
       dirty = true;
    }
 
+   public void OnRemoved(Entities.Entity entity) {
+      dirty = true;
+   }
+
    public void Update() {
       if (dirty) {
          dirty = false;
@@ -210,7 +214,7 @@ public class NavManager : SubManager<BoardManager> {
             }
          }
       }
-      var result = new NavResult { status = via.ContainsKey(target) ? NavResult.Status.SUCCESS : NavResult.Status.FAILURE };
+      var result = new NavResult { status = target == start || via.ContainsKey(target) ? NavResult.Status.SUCCESS : NavResult.Status.FAILURE };
       for (var at = target; result.status == NavResult.Status.SUCCESS && at != start; at = via[at].source) {
          result.path.Insert(0, via[at]);
       }
