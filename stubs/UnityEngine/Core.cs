@@ -221,6 +221,7 @@ namespace UnityEngine {
       }
 
       public Vector3 localPosition { get; set; }
+      public Vector3 localScale { get; set; } = new Vector3(1, 1, 1);
       public Vector3 position {
          get => _parent != null ? _parent.position + localPosition : localPosition;
          set => localPosition = _parent != null ? value - _parent.position : value;

@@ -26,7 +26,7 @@ namespace Game.Session.Entities
         
         public string GetUniqueName()
         {
-            string name = "_";
+            string name = id.ToString();
             return config.template + ":" + name;
         }
 

@@ -147,10 +147,14 @@ public class MaterialManager : BaseManager {
    }
 
    public override void Release() {
+      UnityEngine.Object.Destroy(_fallbackMaterial.mainTexture);
       UnityEngine.Object.Destroy(_fallbackMaterial);
       _fallbackMaterial = null;
       animStates.Release();
       animStates = null;
+      foreach (var pair in _materials.Values) {
+         UnityEngine.Object.Destroy(pair.recolored);
+      }
       _materials.Clear();
       _atlases.Clear();
       base.Release();

@@ -56,6 +56,7 @@ namespace Game.UI.Session.Flyouts
 			var label = UIUtil.GetTextMesh(go, "Text");
 			label.text = text;
 			label.color = color;
+			go.transform.localScale = new Vector3(scale, scale, scale);
 			go.transform.localPosition = Camera.main.WorldToScreenPoint((Vector3)pos);
 			_flyouts.Add(new KeyValuePair<GameObject, float>(go, duration));
 		}
