@@ -254,12 +254,9 @@ namespace Game.UI.Popups
 			bool isFromLoad = _selectedSaveId != null;
 			Texture2D preview = isFromLoad ? Game.serv.saveload.LoadScreenshot(_selectedSaveId) : _gameBeingSavedScreenie;
 			// A loaded screenshot is ours to free; the one of the game being saved is kept for the save
-			bool freeOldPreview = _previewImage.texture != _gameBeingSavedScreenie;
+			PreviewImageUtils.HidePreview(_previewImage, _previewImage.texture != _gameBeingSavedScreenie);
 			if (preview != null) {
-				if (freeOldPreview) { Texture.Destroy(_previewImage.texture); }
 				PreviewImageUtils.ShowPreview(preview, _previewImage, _previewMask);
-			} else {
-				PreviewImageUtils.HidePreview(_previewImage, freeOldPreview);
 			}
 		}
 	}
