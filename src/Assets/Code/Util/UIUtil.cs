@@ -398,10 +398,8 @@ namespace Game.Util {
         }
 
         public static void ShowOnlyNamedChild(GameObject container, string name) {
-            int i = 0;
             foreach (Transform child in container.transform) {
                 child.gameObject.SetActive(child.gameObject.name == name);
-                i++;
             }
         }
 

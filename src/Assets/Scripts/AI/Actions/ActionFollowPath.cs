@@ -99,15 +99,15 @@ namespace Game.AI.Actions
             bool right = finalpos.x > startpos.x;
             switch (_type) {
             case PathModType.None:
-                anim = (PeepAnim)(_delivery ? (right ? PeepAnim.PeepWalkF4 : PeepAnim.PeepWalkB4) : (right ? PeepAnim.PeepWalkR : PeepAnim.PeepWalkL));
+                anim = _delivery ? (right ? PeepAnim.PeepWalkF4 : PeepAnim.PeepWalkB4) : (right ? PeepAnim.PeepWalkR : PeepAnim.PeepWalkL);
                 break;
 
             case PathModType.Stairs:
-                anim = (PeepAnim)(_delivery ? (right ? PeepAnim.PeepStairsF3 : PeepAnim.PeepStairsB3) : (right ? PeepAnim.PeepStairsR : PeepAnim.PeepStairsL));
+                anim = _delivery ? (right ? PeepAnim.PeepStairsF3 : PeepAnim.PeepStairsB3) : (right ? PeepAnim.PeepStairsR : PeepAnim.PeepStairsL);
                 break;
 
             case PathModType.Escalator:
-                anim = (PeepAnim)(right ? PeepAnim.PeepEscalatorR : PeepAnim.PeepEscalatorL);
+                anim = right ? PeepAnim.PeepEscalatorR : PeepAnim.PeepEscalatorL;
                 break;
 
             case PathModType.Elevator:

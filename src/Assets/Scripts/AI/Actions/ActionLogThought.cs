@@ -65,7 +65,7 @@ namespace Game.AI.Actions
                 Game.ctx.hud.flyouts.MakeSimpleTextFlyout(showpos, Loc.Get("ui.peep.flyout"), Color.white, 1f, 30f);
 
                 if (thought == PeepThought.TooManyStairs || thought == PeepThought.TooManyEscalators) {
-                    OneTimeHintUtil.ShowHint("hints.peep.stairs", (GridPosF)agent.components.placement.GetGridPosition());
+                    OneTimeHintUtil.ShowHint("hints.peep.stairs", agent.components.placement.GetGridPosition());
                 }
             }
         }

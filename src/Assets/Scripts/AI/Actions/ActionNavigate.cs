@@ -366,8 +366,6 @@ namespace Game.AI.Actions
 
             int linkid = firstlink != null && firstlink.conn != null ? firstlink.conn.eid : 0;
 
-            Entity transporter = Game.ctx.entityman.Find(firstlink.conn.eid);
-
             actions.Add(new ActionCheckBrokenPathElement(linkid));
             actions.Add(new ActionChangeVisibility { visible = false });
             actions.Add(new ActionFollowPath(walk, PathModType.Residential, delivery));

@@ -91,6 +91,6 @@ namespace Game.Entities.Config
     public class SpriteConfig
     {
         public MaterialName atlas = MaterialName.NONE;
-        public System.Collections.Generic.List<AnimationEntry> anims = new System.Collections.Generic.List<AnimationEntry>();
+        public List<AnimationEntry> anims = new List<AnimationEntry>();
     }
 }

@@ -158,7 +158,7 @@ public class BoardManager : BaseManager, ISaveLoadObserver, ISaveLoadProvider {
       bool shutdown = !playerInitiated;
       var template = entity.config.template;
       var entityid = entity.id;
-      var gridpos = (GridPos?)entity.data.placement.gridpos;
+      var gridpos = entity.data.placement.gridpos;
       if (!shutdown) {
          Game.ctx.events.SendImmediate(GameEventType.EntityBeforeDestroyedByPlayer, entityid, gridpos);
       }

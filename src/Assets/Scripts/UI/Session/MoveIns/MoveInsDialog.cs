@@ -464,7 +464,7 @@ namespace Game.UI.Session.MoveIns
 
 		private void OnMoveInClick(TenantEntryContext ctx) {
 			var em = GetEntity();
-			var thyme = Game.ctx.sim.moveins.PerformMoveIn(ctx.def, this._entryid, ctx.unitdata, em);
+			Game.ctx.sim.moveins.PerformMoveIn(ctx.def, this._entryid, ctx.unitdata, em);
 		}
 
 		private void OnDecline() {
