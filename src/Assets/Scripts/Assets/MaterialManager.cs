@@ -223,8 +223,8 @@ public class MaterialManager : BaseManager {
 
    private void InitializeFallbackAssets(ref Material material) {
       var texture = new Texture2D(8, 8, TextureFormat.RGBA32, false);
-      var shader = Resources.Load(MODS_MATERIAL_PREFAB) as Material;
-      material = new Material(shader);
+      var modsmat = Resources.Load(MODS_MATERIAL_PREFAB) as Material;
+      material = new Material(modsmat);
       material.mainTexture = texture;
    }
 

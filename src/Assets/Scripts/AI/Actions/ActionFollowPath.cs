@@ -65,9 +65,9 @@ namespace Game.AI.Actions
             float walkspeed = agent.config.navigation.speed + speedwobble;
 
             while (_path.Count > 0) {
-                var th = _path.Peek();
-                WorldPos nextpos = grid.GridPosFToWorldPos((GridPosF)th);
-                float walkval = walkspeed * th.speed;
+                var element = _path.Peek();
+                WorldPos nextpos = grid.GridPosFToWorldPos((GridPosF)element);
+                float walkval = walkspeed * element.speed;
                 float distwalk = startpos.DistanceTo(nextpos);
                 float tick = distwalk / walkval;
 

@@ -225,8 +225,8 @@ namespace Game.UI.Popups
 		private void ReallySave(string id)
 		{
 			SaveFile file = Game.ctx.CreateSaveFile(id);
-			byte[] imageFrom = _gameBeingSavedScreenie.EncodeToPNG();
-			Game.serv.saveload.SaveGame(file, imageFrom);
+			byte[] screenshotPng = _gameBeingSavedScreenie.EncodeToPNG();
+			Game.serv.saveload.SaveGame(file, screenshotPng);
 
 			TimerUtil.RunNextFrame(() => { Game.serv.dialogs.RemovePopup(this); });
 		}

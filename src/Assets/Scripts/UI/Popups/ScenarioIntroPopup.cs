@@ -34,11 +34,11 @@ namespace Game.UI.Popups
 			UIUtil.GetTextMesh(_go, "Panel/Button/Text").text = Loc.Get("button.continue");
 			UIUtil.GetButton(_go, "Panel/Button").onClick.SetListener(OnContinue);
 
-			string progressMone = UIPrefabNames.MakeTutorialPortraitSpriteName(person);
-			Sprite progressSprite = Game.serv.dialogs.multisprites.FindOrTryResourceLoad(progressMone);
-			if (progressSprite != null) {
-				GameObject bubbleObj = UIUtil.GetChild(_go, "Panel/Panel/Images/Character");
-				bubbleObj.GetComponent<Image>().sprite = progressSprite;
+			string portraitName = UIPrefabNames.MakeTutorialPortraitSpriteName(person);
+			Sprite portraitSprite = Game.serv.dialogs.multisprites.FindOrTryResourceLoad(portraitName);
+			if (portraitSprite != null) {
+				GameObject characterObj = UIUtil.GetChild(_go, "Panel/Panel/Images/Character");
+				characterObj.GetComponent<Image>().sprite = portraitSprite;
 			}
 
 			// Pause the game when you're in the tutorial, so that the player can take their time.

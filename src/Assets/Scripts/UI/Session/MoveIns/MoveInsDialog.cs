@@ -351,17 +351,17 @@ namespace Game.UI.Session.MoveIns
 
 		// Finds all the tenants which have applied for this space, and updates the panel accordingly
 		private void RefreshTenantList() {
-			var sim = ctx.sim.moveins;
+			var manager = ctx.sim.moveins;
 			if (_entryid == null) { return; }
 			Entity e = GetEntity();
-			var status = sim.FindSavedStatus(_entryid);
+			var status = manager.FindSavedStatus(_entryid);
 			if (status.IsNotAdvertising) { return; }
 
 			List<UnitInstanceData> candidates = status.candidates;
 			int candidatecount = status.candidates.Count;
-			var def = sim.FindDefByEntryId(_entryid);
+			var def = manager.FindDefByEntryId(_entryid);
 			if (def.instant == null) {
-				var entry = sim.FindEntry(def, _entryid);
+				var entry = manager.FindEntry(def, _entryid);
 				string desc = entry != null ? Loc.Get(entry.locname) : string.Empty;
 				UIUtil.GetTextMesh(_go, "Title").text = Loc.GetPluralized("ui.moveins.adready", candidatecount,
 					"name", Loc.Get(e.config.unit.locname),
@@ -468,15 +468,15 @@ namespace Game.UI.Session.MoveIns
 		}
 
 		private void OnDecline() {
-			var sim = ctx.sim.moveins;
+			var manager = ctx.sim.moveins;
 			Entity e = GetEntity();
-			sim.DeclineAllCandidates(e, _entryid);
+			manager.DeclineAllCandidates(e, _entryid);
 		}
 
 		private void OnBack() {
-			var sim = ctx.sim.moveins;
+			var manager = ctx.sim.moveins;
 			Entity e = GetEntity();
-			sim.OnReturnToAds(e);
+			manager.OnReturnToAds(e);
 		}
 
 		public class TenantEntryContext : MonoBehaviour {
